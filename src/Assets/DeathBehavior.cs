@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DeathBehavior : StateMachineBehaviour {
+
+    public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        Destroy(animator.gameObject);
+    }
+}

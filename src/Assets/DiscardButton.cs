@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class DiscardButton : MonoBehaviour {
+
+    public GameObject window;
+
+    public void OnClick()
+    {
+        Destroy(window);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Kill : MonoBehaviour {
+
+    void Awake()
+    {
+        DestroyImmediate(gameObject);
+    }
+}
