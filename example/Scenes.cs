@@ -30,8 +30,7 @@ public static class Scenes
         {
             Physics.IgnoreLayerCollision(ignored[i, 0], ignored[i, 1]);
         }
-        prefabs.Clear();
-        holder = Make("Prefabs", null, Vector3.zero).transform;
+        holder = Make("Prefabs", null).transform;
         holder.gameObject.SetActive(false);
 
         GameObject hitEffect = Look(Prefab("HitEffect", 0));
@@ -63,32 +62,32 @@ public static class Scenes
         laser.effectInterval = 0.2f;
 
         Orc orc = Monster<Orc>("Orc", 30, 1, deathEffect);
-        orc.swordHit = Make("SwordHit", orc.transform, new Vector3(0, 0, 1), MonsterLayer);
+        orc.swordHit = Make("SwordHit", orc.transform, new Vector3(0, 1, 1), MonsterLayer);
         Collide<SphereCollider>(orc.swordHit).radius = 0.8f;
         orc.swordHit.AddComponent<SwordHit>().damage = 10;
         orc.swordHit.SetActive(false);
         Gremlin gremlin = Monster<Gremlin>("Gremlin", 20, 1, deathEffect);
         gremlin.attackInterval = 1.5f;
         gremlin.bullet = monsterShot;
-        gremlin.muzzle = Make("Muzzle", gremlin.transform, new Vector3(0, 0, 0.8f)).transform;
+        gremlin.muzzle = Make("Muzzle", gremlin.transform, new Vector3(0, 1, 0.8f)).transform;
         Caster caster = Monster<Caster>("Caster", 40, 2, deathEffect);
         caster.attackInterval = 3;
         caster.bullet = monsterShot;
-        caster.muzzle = Make("Muzzle", caster.transform, new Vector3(0, 0, 0.8f)).transform;
+        caster.muzzle = Make("Muzzle", caster.transform, new Vector3(0, 1, 0.8f)).transform;
         Beast beast = Monster<Beast>("Beast", 60, 3, deathEffect);
-        Collide<BoxCollider>(Make("HitBox", beast.transform, Vector3.zero, MonsterLayer)).size = new Vector3(1.6f, 2, 1.6f);
+        Collide<BoxCollider>(Make("HitBox", beast.transform, Vector3.up, MonsterLayer)).size = new Vector3(1.6f, 2, 1.6f);
 
-        GameObject player = Make("Player", null, new Vector3(0, 1, 0), PlayerLayer);
+        GameObject player = Make("Player", null, Vector3.zero, PlayerLayer);
         player.tag = "Player";
-        player.AddComponent<CharacterController>();
+        player.AddComponent<CharacterController>().center = Vector3.up;
         player.AddComponent<AudioSource>().clip = Clip("Hit", 0.3f);
         var playerScript = player.AddComponent<Player>();
         playerScript.moveSpeed = 5;
-        playerScript.graphics = Look(Make("PlayerGraphics", player.transform, Vector3.zero, 0));
+        playerScript.graphics = Look(Make("PlayerGraphics", player.transform, Vector3.up));
         playerScript.graphics.AddComponent<Animator>();
         playerScript.baseWeaponPrefab = gun.gameObject;
 
-        GameObject rig = Make("CameraRig", null, Vector3.zero);
+        GameObject rig = Make("CameraRig", null);
         rig.AddComponent<CameraFollow>().target = player.transform;
         GameObject camera = Make("Main Camera", rig.transform, new Vector3(0, 20, 0));
         camera.tag = "MainCamera";
@@ -96,20 +95,14 @@ public static class Scenes
         camera.AddComponent<Camera>();
         camera.AddComponent<AudioListener>().enabled = false;
 
-        GameObject controller = Make("GameController", null, Vector3.zero);
+        GameObject controller = Make("GameController", null);
         controller.tag = "GameController";
         var manager = controller.AddComponent<GlobalManager>();
         controller.AddComponent<AudioManager>().audioPrefab = Prefab("Audio", 0);
         prefabs["Audio"].AddComponent<AudioSource>();
 
         Look(Make("Ground", null, new Vector3(0, -0.5f, 0))).AddComponent<BoxCollider>().size = new Vector3(40, 1, 40);
-        for (int i = 0; i < 4; i++)
-        {
-            Quaternion turn = Quaternion.Euler(0, 90 * i, 0);
-            Make("Wall", null, turn * new Vector3(0, 1, 16)).AddComponent<BoxCollider>().size = i % 2 == 0 ? new Vector3(32, 4, 1) : new Vector3(1, 4, 32);
-        }
-
-        var spawner = Make("MonsterSpawner", null, Vector3.zero).AddComponent<MonsterSpawner>();
+        var spawner = Make("MonsterSpawner", null).AddComponent<MonsterSpawner>();
         spawner.spawnInterval = 5;
         spawner.spawnIntervalRamp = 1.5f;
         spawner.maxValue = 8;
@@ -117,7 +110,8 @@ public static class Scenes
         for (int i = 0; i < 4; i++)
         {
             Quaternion turn = Quaternion.Euler(0, 90 * i, 0);
-            spawner.spawnPoints[i] = Make("SpawnPoint", spawner.transform, turn * new Vector3(0, 1, -14)).transform;
+            Make("Wall", null, turn * new Vector3(0, 1, 16)).AddComponent<BoxCollider>().size = i % 2 == 0 ? new Vector3(32, 4, 1) : new Vector3(1, 4, 32);
+            spawner.spawnPoints[i] = Make("SpawnPoint", spawner.transform, turn * new Vector3(0, 0, -14)).transform;
             spawner.spawnPoints[i].rotation = turn;
         }
         spawner.monsterPacks = new[] { Pack(spawner, 3, orc, orc), Pack(spawner, 2, gremlin), Pack(spawner, 1, caster), Pack(spawner, 1, beast) };
@@ -142,9 +136,9 @@ public static class Scenes
         ButtonAt("Exit", manager.gameOverText, 0.55f, 0.1f, 0.9f, 0.3f).onClick.AddListener(manager.Exit);
         manager.gameOverText.SetActive(false);
         Label("Tutorial", canvas, 0.2f, 0.2f, 0.8f, 0.8f, "Move with the keys, aim with the mouse, hold Fire to shoot, click item windows").gameObject.AddComponent<Tutorial>();
-        Make("EventSystem", null, Vector3.zero).AddComponent<EventSystem>();
+        Make("EventSystem", null).AddComponent<EventSystem>();
 
-        GameObject itemSpawner = Make("ItemSpawner", null, new Vector3(0, 1, 0));
+        GameObject itemSpawner = Make("ItemSpawner", null, new Vector3(0, 0.5f, 0));
         itemSpawner.AddComponent<AudioSource>().clip = Clip("Pickup", 0.3f);
         var items = itemSpawner.AddComponent<ItemSpawner>();
         items.size = new Vector3(24, 0, 24);
@@ -158,10 +152,10 @@ public static class Scenes
         deposit.AddComponent<DepositZone>();
 
         Look(Make("Sign", null, new Vector3(0, 2, 6))).AddComponent<Billboard>();
-        Make("Kill", null, Vector3.zero).AddComponent<Kill>();
+        Make("Kill", null).AddComponent<Kill>();
     }
 
-    static GameObject Make(string name, Transform parent, Vector3 position, int layer = 0)
+    static GameObject Make(string name, Transform parent, Vector3 position = default, int layer = 0)
     {
         var g = new GameObject(name) { layer = layer };
         g.transform.SetParent(parent, false);
@@ -214,7 +208,7 @@ public static class Scenes
         w.bulletPrefab = bullet;
         w.attackDelay = attackDelay;
         w.ammo = ammo;
-        w.muzzle = Make("Muzzle", g.transform, new Vector3(0, 0, 0.8f)).transform;
+        w.muzzle = Make("Muzzle", g.transform, new Vector3(0, 1, 0.8f)).transform;
         w.graphicsPrefab = Look(Prefab(name + "Graphics", 0));
         w.fireSound = Clip(name + "Fire", 0.3f);
         return w;
@@ -223,8 +217,8 @@ public static class Scenes
     static T Monster<T>(string name, float health, float value, GameObject deathEffect) where T : Monster, new()
     {
         GameObject g = Prefab(name, MonsterLayer);
-        g.AddComponent<CharacterController>();
-        Look(Make(name + "Graphics", g.transform, Vector3.zero)).AddComponent<Animator>();
+        g.AddComponent<CharacterController>().center = Vector3.up;
+        Look(Make(name + "Graphics", g.transform, Vector3.up)).AddComponent<Animator>();
         var m = g.AddComponent<T>();
         m.health = health;
         m.value = value;

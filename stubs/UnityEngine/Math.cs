@@ -51,7 +51,6 @@ namespace UnityEngine
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
-        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
         public static Vector3 Cross(Vector3 a, Vector3 b)
         {
@@ -123,16 +122,10 @@ namespace UnityEngine
         {
             Vector3 f = forward.normalized;
             Vector3 r = Vector3.Cross(upwards, f).normalized;
-            if (r.sqrMagnitude < 1e-6f)
-            {
-                return From(Num.Quaternion.CreateFromAxisAngle(Num.Vector3.UnitX, f.y > 0 ? -Mathf.PI / 2 : Mathf.PI / 2));
-            }
             Vector3 u = Vector3.Cross(f, r);
             var m = new Num.Matrix4x4(r.x, r.y, r.z, 0, u.x, u.y, u.z, 0, f.x, f.y, f.z, 0, 0, 0, 0, 1);
             return From(Num.Quaternion.Normalize(Num.Quaternion.CreateFromRotationMatrix(m)));
         }
-
-        public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
         public static float Angle(Quaternion a, Quaternion b)
         {

@@ -23,33 +23,30 @@ namespace UnityEngine
         public override bool Equals(object other) { return ReferenceEquals(this, other); }
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null); }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return Instantiate(original, position, rotation, null);
+            GameObject copy = Copy(original as GameObject, null);
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
+            return Woken<T>(copy);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Woken<T>(Copy(original as GameObject, parent)); }
+
+        static T Woken<T>(GameObject copy) where T : Object
         {
-            return Copy(original, parent, copy =>
+            if (!Engine.building)
             {
-                copy.transform.position = position;
-                copy.transform.rotation = rotation;
-            });
+                Engine.Wake(copy);
+            }
+            return (T)(Object)copy;
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Copy(original, parent, null); }
-
-        static T Copy<T>(T original, Transform parent, Action<GameObject> place) where T : Object
+        static GameObject Copy(GameObject original, Transform parent)
         {
             var map = new Dictionary<Object, Object>();
-            GameObject copy = CopyTree(original as GameObject, map);
-            if (parent != null)
-            {
-                copy.transform.SetParent(parent, false);
-            }
-            place?.Invoke(copy);
+            GameObject copy = CopyTree(original, map);
+            copy.transform.SetParent(parent, false);
             foreach (Component c in map.Values.OfType<Component>().Where(c => !(c is Transform)))
             {
                 for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
@@ -60,11 +57,7 @@ namespace UnityEngine
                     }
                 }
             }
-            if (!Engine.building)
-            {
-                Engine.Wake(copy);
-            }
-            return (T)(Object)copy;
+            return copy;
         }
 
         static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
@@ -242,7 +235,6 @@ namespace UnityEngine
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
         public void SetParent(Transform newParent, bool worldPositionStays)
