@@ -143,11 +143,14 @@ public class GameTests
         Assert.Equal(0, Shots());
 
         Main();
+        Find<GlobalManager>().Freeze(10);
         Spawn("Orc", 0, 4).health = 0;
-        Object.Instantiate(Scenes.prefabs["Shot"], new Vector3(0, 1, 2), Quaternion.identity);
+        Monster guard = Spawn("Orc", 0, 1.5f);
+        Object.Instantiate(Scenes.prefabs["Shot"], new Vector3(0, 1, 3), Quaternion.identity);
         Object.Instantiate(Scenes.prefabs["MonsterShot"], new Vector3(0, 1, 2), Quaternion.Euler(0, 180, 0));
         Run("wait 0.3");
         Assert.Equal(0.9f, Find<Player>().healthRatio, 3);
+        Assert.Equal(30, guard.health);
         Assert.Equal(1, Shots());
         Object.Instantiate(Scenes.prefabs["Shot"], new Vector3(0, 10, 0), Quaternion.identity);
         Run("wait 4.9");
@@ -307,6 +310,8 @@ public class GameTests
         Run("wait 0.05");
         Assert.Equal(2, All<Item>().Length);
         Assert.True(Find<ItemSpawner>().GetComponent<AudioSource>().isPlaying);
+        Run("wait 4");
+        Assert.Equal(3, All<Item>().Length);
     }
 
     [Fact]
