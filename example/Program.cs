@@ -37,41 +37,48 @@ public static class Game
     {
         string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         float Number(int i) => float.Parse(w[i], CultureInfo.InvariantCulture);
-        switch (w.FirstOrDefault())
+        try
         {
-            case "axis":
-                Input.axes[w[1]] = Number(2);
-                return "";
-            case "mouse":
-                Input.mousePosition = new Vector3(Number(1), Number(2));
-                return "";
-            case "hold":
-                Input.buttons.Add(w[1]);
-                Input.buttonsDown.Add(w[1]);
-                return "";
-            case "release":
-                Input.buttons.Remove(w[1]);
-                return "";
-            case "key":
-                Input.keysDown.Add(Enum.Parse<KeyCode>(w[1]));
-                return "";
-            case "click":
-                return Click(w[1]);
-            case "wait":
-                for (int i = Mathf.RoundToInt(Number(1) * 60); i > 0; i--)
-                {
-                    Engine.Frame(1 / 60f);
-                }
-                return Show();
-            case "gizmos":
-                foreach (GameObject g in Engine.objects.Where(o => o.activeInHierarchy).ToList())
-                {
-                    Engine.SendAll(g, "OnDrawGizmos");
-                    Engine.SendAll(g, "OnDrawGizmosSelected");
-                }
-                return "";
-            case null:
-                return "";
+            switch (w.FirstOrDefault())
+            {
+                case "axis":
+                    Input.axes[w[1]] = Number(2);
+                    return "";
+                case "mouse":
+                    Input.mousePosition = new Vector3(Number(1), Number(2));
+                    return "";
+                case "hold":
+                    Input.buttons.Add(w[1]);
+                    Input.buttonsDown.Add(w[1]);
+                    return "";
+                case "release":
+                    Input.buttons.Remove(w[1]);
+                    return "";
+                case "key":
+                    Input.keysDown.Add(Enum.Parse<KeyCode>(w[1]));
+                    return "";
+                case "click":
+                    return Click(w[1]);
+                case "wait":
+                    for (int i = Mathf.RoundToInt(Number(1) * 60); i > 0; i--)
+                    {
+                        Engine.Frame(1 / 60f);
+                    }
+                    return Show();
+                case "gizmos":
+                    foreach (GameObject g in Engine.objects.Where(o => o.activeInHierarchy).ToList())
+                    {
+                        Engine.SendAll(g, "OnDrawGizmos");
+                        Engine.SendAll(g, "OnDrawGizmosSelected");
+                    }
+                    return "";
+                case null:
+                    return "";
+            }
+        }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+        {
+            return "bad command: " + line + "\n";
         }
         return "unknown command: " + line + "\n";
     }

@@ -49,6 +49,7 @@ public class GameTests
         int before = quits;
         Run("click Exit");
         Assert.Equal(before + 1, quits);
+        Assert.Equal("bad command: wait\n", Game.Command("wait"));
         Run("click Start", "wait 0.05");
         Assert.NotNull(Find<Player>());
     }
@@ -273,6 +274,7 @@ public class GameTests
         int before = quits;
         Run("click Exit");
         Assert.Equal(before + 1, quits);
+        Assert.Equal("bad command: wait\n", Game.Command("wait"));
         Run("click Reload", "wait 0.05");
         Assert.True(Time.timeScale == 1 && Find<Player>() != null);
     }
