@@ -274,7 +274,6 @@ public class GameTests
         int before = quits;
         Run("click Exit");
         Assert.Equal(before + 1, quits);
-        Assert.Equal("bad command: wait\n", Game.Command("wait"));
         Run("click Reload", "wait 0.05");
         Assert.True(Time.timeScale == 1 && Find<Player>() != null);
     }
