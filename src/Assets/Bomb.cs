@@ -16,13 +16,13 @@ public class Bomb : Weapon
 
         Vector3 muzzlePos = muzzle.transform.position;
         float gravity = Physics.gravity.y;
-        float xzdDist = new Vector2(targetPoint.x - muzzlePos.x, targetPoint.z - muzzlePos.z).magnitude;
+        float xzDist = new Vector2(targetPoint.x - muzzlePos.x, targetPoint.z - muzzlePos.z).magnitude;
 
-        float determinedPart = Mathf.Pow(throwSpeed, 4) + 2 * gravity * throwSpeed * throwSpeed * (targetPoint.y - muzzlePos.y) - (gravity * gravity) * (xzdDist * xzdDist);
+        float discriminant = Mathf.Pow(throwSpeed, 4) + 2 * gravity * throwSpeed * throwSpeed * (targetPoint.y - muzzlePos.y) - (gravity * gravity) * (xzDist * xzDist);
         float xzAngle;
-        if (determinedPart >= 0)
+        if (discriminant >= 0)
         {
-            xzAngle = Mathf.Atan(-(Mathf.Sqrt(determinedPart) - throwSpeed * throwSpeed) / (xzdDist * gravity)) * Mathf.Rad2Deg;
+            xzAngle = Mathf.Atan(-(Mathf.Sqrt(discriminant) - throwSpeed * throwSpeed) / (xzDist * gravity)) * Mathf.Rad2Deg;
         } else
         {
             xzAngle = -45.0f;
