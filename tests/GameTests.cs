@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job played through the example's scenes, with the rules it rests on.
+// The game played through the example's scenes, with the rules it rests on.
 public class GameTests
 {
     static int quits;
@@ -20,7 +20,7 @@ public class GameTests
     static int Shots() { return All<Projectile>().Length; }
     static T[] All<T>() where T : Object { return Object.FindObjectsOfType<T>(); }
 
-    static Player Main()
+    static Player Play()
     {
         Game.Load("main");
         Random.InitState(1);
@@ -61,7 +61,7 @@ public class GameTests
     [InlineData("key Return")]
     public void TutorialHides(string command)
     {
-        Main();
+        Play();
         GameObject tutorial = Find<Tutorial>().gameObject;
         Run(command, "wait 0.05");
         Assert.False(tutorial.activeSelf);
@@ -70,7 +70,7 @@ public class GameTests
     [Fact]
     public void PlayerWalksAndFacesThePointer()
     {
-        Player player = Main();
+        Player player = Play();
         Animator animator = player.graphics.GetComponent<Animator>();
         Run("axis Horizontal 1", "mouse 700 300", "wait 1");
         Assert.InRange(player.transform.position.x, 4.8f, 5.2f);
@@ -83,7 +83,7 @@ public class GameTests
     [Fact]
     public void CameraFollowsSmoothlyAndStaysWhenThePlayerIsGone()
     {
-        Player player = Main();
+        Player player = Play();
         Transform rig = Find<CameraFollow>().transform;
         Run("axis Vertical 1", "wait 0.5");
         Assert.InRange(rig.position.z, 0.5f, player.transform.position.z - 0.5f);
@@ -97,7 +97,7 @@ public class GameTests
     [Fact]
     public void BillboardFacesTheCameraAndKillIsGone()
     {
-        Main();
+        Play();
         Assert.True(Vector3.Dot(Find<Billboard>().transform.forward, -Camera.main.transform.forward) > 0.99f);
         Assert.Equal(0, Count("Kill"));
     }
@@ -105,7 +105,7 @@ public class GameTests
     [Fact]
     public void AudioManagerRemovesTheSourceOnceItHasPlayed()
     {
-        Main();
+        Play();
         AudioClip clip = AudioClip.Create("Test", 22050, 1, 44100, false);
         Find<AudioManager>().Play(clip, new Vector3(3, 0, 3), 2);
         AudioSource source = All<AudioSource>().Single(s => s.clip == clip);
@@ -119,14 +119,14 @@ public class GameTests
     [Fact]
     public void GunFiresEveryAttackDelayButNotOverAButton()
     {
-        Main();
+        Play();
         Run("hold Fire", "wait 0.3");
         Assert.Equal(1, Shots());
         Assert.Contains(All<AudioSource>(), s => s.clip?.name == "GunFire" && s.pitch >= 0.7f && s.pitch <= 1.3f);
         Run("wait 0.3");
         Assert.Equal(2, Shots());
 
-        Main();
+        Play();
         Open("BootsWindow");
         Run("mouse 30 30", "hold Fire", "wait 1");
         Assert.Equal(0, Shots());
@@ -135,7 +135,7 @@ public class GameTests
     [Fact]
     public void ShotHurtsAndKnocksBackTheMonsterButSparesTheDeadAndItsOwnSide()
     {
-        Main();
+        Play();
         Monster orc = Spawn("Orc", 0, 4);
         Run("hold Fire", "wait 0.4");
         Assert.Equal(20, orc.health);
@@ -143,7 +143,7 @@ public class GameTests
         Assert.Equal(1, Count("HitEffect"));
         Assert.Equal(0, Shots());
 
-        Main();
+        Play();
         Find<GlobalManager>().Freeze(10);
         Spawn("Orc", 0, 4).health = 0;
         Monster guard = Spawn("Orc", 0, 1.5f);
@@ -163,7 +163,7 @@ public class GameTests
     [Fact]
     public void ShotgunFiresEightShotsAndRunsOutBackToTheGun()
     {
-        Player player = Main();
+        Player player = Play();
         player.SwitchWeapon(Scenes.prefabs["Shotgun"]);
         Run("hold Fire", "wait 0.62");
         Assert.Equal(8, Shots());
@@ -176,7 +176,7 @@ public class GameTests
     [Fact]
     public void BombHurtsEachMonsterInRangeOnceAndTheExplosionGoes()
     {
-        Main();
+        Play();
         Find<GlobalManager>().Freeze(10);
         Monster near = Spawn("Beast", 1.5f, 6), far = Spawn("Beast", 6, 6);
         Find<Player>().SwitchWeapon(Scenes.prefabs["Bomb"]);
@@ -191,7 +191,7 @@ public class GameTests
     [Fact]
     public void LaserBurnsWhileFireIsHeld()
     {
-        Player player = Main();
+        Player player = Play();
         Find<GlobalManager>().Freeze(10);
         Monster beast = Spawn("Beast", 0, 6);
         player.SwitchWeapon(Scenes.prefabs["Laser"]);
@@ -211,26 +211,26 @@ public class GameTests
     [Fact]
     public void MonstersCloseInAndAttack()
     {
-        Player player = Main();
+        Player player = Play();
         Spawn("Orc", 0, 3);
         Run("wait 1.5");
         Assert.Equal(0.9f, player.healthRatio, 3);
 
-        Main();
+        Play();
         Monster gremlin = Spawn("Gremlin", 0, 14);
         Run("wait 0.1");
         Assert.Equal(1, Count("MonsterShot"));
         Run("wait 2.5");
         Assert.InRange(gremlin.transform.position.z, 9.9f, 10.2f);
 
-        Main();
+        Play();
         Monster caster = Spawn("Caster", 0, 16);
         Run("wait 0.1");
         Assert.Equal(7, Count("MonsterShot"));
         Run("wait 2");
         Assert.InRange(caster.transform.position.z, 13.9f, 14.1f);
 
-        player = Main();
+        player = Play();
         Spawn("Beast", 0, 8);
         Run("wait 1.6");
         Assert.Equal(0.8f, player.healthRatio, 3);
@@ -239,7 +239,7 @@ public class GameTests
     [Fact]
     public void MonstersStopWhenFrozenSlideWhenStunnedAndDie()
     {
-        Main();
+        Play();
         Monster orc = Spawn("Orc", 0, 5);
         Find<GlobalManager>().Freeze(1);
         Run("wait 0.9");
@@ -256,7 +256,7 @@ public class GameTests
     [Fact]
     public void PlayerHurtBlinksThenDiesIntoGameOverAndReload()
     {
-        Player player = Main();
+        Player player = Play();
         Open("GoldWindow");
         player.TakeDamage(30);
         player.TakeDamage(30);
@@ -281,7 +281,7 @@ public class GameTests
     [Fact]
     public void SpawnerSendsPacksInTurnUnderTheValueCap()
     {
-        Main();
+        Play();
         Find<GlobalManager>().Freeze(100);
         var spawner = Find<MonsterSpawner>();
         spawner.maxValue = 100;
@@ -300,7 +300,7 @@ public class GameTests
     [Fact]
     public void ItemSpawnerKeepsUnderMaxItemAndPickupPlaysItsSound()
     {
-        Player player = Main();
+        Player player = Play();
         Find<ItemSpawner>().maxItem = 3;
         Run("wait 4");
         Assert.Single(All<Item>());
@@ -318,7 +318,7 @@ public class GameTests
     [Fact]
     public void ItemSpinsAndOnlyThePlayerPicksItUp()
     {
-        Main();
+        Play();
         Find<GlobalManager>().Freeze(10);
         GameObject item = Object.Instantiate(Scenes.prefabs["BootsItem"], new Vector3(3, 0.5f, 0), Quaternion.identity);
         item.GetComponent<Item>().spawner = Find<ItemSpawner>();
@@ -336,7 +336,7 @@ public class GameTests
     [Fact]
     public void BootsMedikitAndShieldWindows()
     {
-        Player player = Main();
+        Player player = Play();
         Open("BootsWindow");
         Run("click Boots");
         Assert.Contains(All<AudioSource>(), s => s.clip?.name == "BootsSound");
@@ -365,7 +365,7 @@ public class GameTests
     [Fact]
     public void FreezeStopsMonstersAndFlashesTheScreen()
     {
-        Main();
+        Play();
         Monster orc = Spawn("Orc", 0, 5);
         Image screen = Find<FreezeScreen>().GetComponent<Image>();
         Open("FreezeWindow");
@@ -383,7 +383,7 @@ public class GameTests
     [Fact]
     public void WeaponWindowSwitchesAndDiscardClosesOnly()
     {
-        Main();
+        Play();
         Open("ShotgunWindow");
         Run("click Shotgun", "wait 0.05");
         Assert.Single(All<Weapon>().OfType<Shotgun>());
@@ -399,7 +399,7 @@ public class GameTests
     [Fact]
     public void DepositScoresTwiceTheGoldLessOne()
     {
-        Player player = Main();
+        Player player = Play();
         Open("GoldWindow");
         Open("GoldWindow");
         Open("BootsWindow");
@@ -419,7 +419,7 @@ public class GameTests
     [Fact]
     public void HudShowsScoreWithFadingPlusAndTheHealthBar()
     {
-        Player player = Main();
+        Player player = Play();
         Find<GlobalManager>().score = 5;
         player.TakeDamage(25);
         Run("wait 0.02");
@@ -436,7 +436,7 @@ public class GameTests
     [Fact]
     public void GizmosDrawSpawnPointsPacksAndTheItemBox()
     {
-        Main();
+        Play();
         var output = new StringWriter();
         System.Console.SetOut(output);
         Run("gizmos");
